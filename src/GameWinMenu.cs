@@ -171,6 +171,7 @@ public class GameWinMenu : MonoBehaviour {
 		GameData.currentLevel++;
 		if(GameData.currentLevel > GameData.totalLevel) {
 			GameData.LoadChooseLevel();
+			return;
 		}
 		GameData.InstantiateLoading();
 		StartCoroutine( GameData.WaitAndLoadLevel(1f) );

@@ -29,9 +29,8 @@ public class LoadingWidgetControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(loadingProcess != null) {
-			// The progress is added every frame, so the width accumulates. For example, progress
-			// 0.5 adds 400 per frame.
-			dimensionsVector.x += loadingProcess.progress * 800f;
+			// The width shows the progress: a full bar is 800, so progress 0.5 gives 400.
+			dimensionsVector.x = loadingProcess.progress * 800f;
 		}
 		loading.dimensions = dimensionsVector;
 	}

@@ -114,4 +114,29 @@ public class RuleTests : GameTest
 		Do("drag 160 250 60 150", "drag 60 150 160 50", "drag 160 50 260 150", "drag 260 150 160 250");
 		Assert.Equal(360, wheel.angle);
 	}
+
+	[Fact]
+	public void LoadingBarShowsTheProgress()
+	{
+		ToChooser();
+		Do("click Button_1");
+		Assert.True(Until(() => Application.loadedLevelName == "Airport"));
+		var bar = Get<tk2dTiledSprite>("LoadingBar");
+		Do("frames 3");
+		Assert.Equal(0.5f * 800, bar.dimensions.x);
+		Do("frames 1");
+		Assert.Equal(0.75f * 800, bar.dimensions.x);
+	}
+
+	[Fact]
+	public void NextAfterTheLastLevelOnlyLoadsTheChooser()
+	{
+		ToLevel(20);
+		GameMain.GetInstance().SetGameWin();
+		Do("frames 1", "click NextLevel");
+		Assert.True(Until(() => Application.loadedLevelName == "ChooseLevel"));
+		Do("frames 60");
+		Assert.Equal("ChooseLevel", Application.loadedLevelName);
+		Assert.Null(Find("LoadingWidget(Clone)"));
+	}
 }
