@@ -211,8 +211,6 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone => fetch.IsCompleted;
-
 		// A coroutine waiting on the fetch holds the frame until it is done (10 s at most a frame),
 		// so a run does not depend on how fast the frames go.
 		internal bool Wait() => fetch.Wait(10000);
@@ -259,7 +257,6 @@ namespace UnityEngine
 		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static bool wasHeld;
 
-		public static bool GetMouseButton(int button) => mouseHeld;
 		public static bool GetMouseButtonDown(int button) => mouseHeld && !wasHeld;
 		public static bool GetMouseButtonUp(int button) => !mouseHeld && wasHeld;
 		public static bool GetKeyUp(KeyCode key) => keyUp == key;

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		public static implicit operator N.Vector3(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
 		public static implicit operator Vector3(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
@@ -68,7 +67,6 @@ namespace UnityEngine
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.q * b.q);
 		public static Vector3 operator *(Quaternion a, Vector3 v) => N.Vector3.Transform(v, a.q);
-		public override string ToString() => eulerAngles.ToString();
 	}
 
 	public struct Color
