@@ -5,10 +5,10 @@ using UnityEngine;
 /// the level is won once every fire in it is out.
 /// </summary>
 public class SprayControl : MonoBehaviour {
-	public ParticleEmitter waterSpray;//喷水, its object is named "waterSpray" for the fires
+	public ParticleEmitter waterSpray; // its object is named "waterSpray", which the fires check
 	public float waterTotal = 100;
 	public float waterRemain;
-	public float useSpeed = 10;//每秒用水
+	public float useSpeed = 10; // water used per second of spraying
 	public bool isSpraying;
 	
 	private static SprayControl instance = null;
