@@ -15,6 +15,8 @@ public class ChooseLevelControl : MonoBehaviour {
 	
 	public float interval;
 	private Vector3 begin;
+	private Vector3 pressPoint;
+	private int pressPage;
 	private Vector3 tempPos;
 	public Vector3 tempPosition;
 	
@@ -67,6 +69,8 @@ public class ChooseLevelControl : MonoBehaviour {
           	// The press point and the pages' position are stored, and deltaTime is restarted to
           	// time the press.
           	begin = UICamera.ScreenToWorldPoint(Input.mousePosition);
+			pressPoint = begin;
+			pressPage = currentPage;
 			tempPosition = begin;
 			tempPos = pagesParent.transform.position;
 			isTouch = true;
@@ -81,8 +85,8 @@ public class ChooseLevelControl : MonoBehaviour {
 			// The drag is limited to the range from -pageInterval*maxIndex to 0. With 18 and 19
 			// that is -342 to 0.
 			tempPos.x = Mathf.Clamp(tempPos.x, -pageInterval*(maxIndex),0);
-			// begin moves every frame, so the drag adds only the per-frame movement, and on
-			// release dis covers only the last frame.
+			// begin moves every frame, so the drag adds only the per-frame movement; the flick
+			// on release is measured from pressPoint and turns from pressPage.
 			begin = tempPosition;
 			//show image
 			pagesParent.transform.position = tempPos;
@@ -97,7 +101,8 @@ public class ChooseLevelControl : MonoBehaviour {
 			// A release within 0.3 s counts as a flick. More than 0.5 units turns the page;
 			// otherwise the pages snap back.
 			if(deltaTime <= 0.3f){
-		       	float dis =  UICamera.ScreenToWorldPoint(Input.mousePosition).x-begin.x;
+		       	float dis =  UICamera.ScreenToWorldPoint(Input.mousePosition).x-pressPoint.x;
+				currentPage = pressPage;
 				if( dis > 0.5f)
 				{
 					PrePage();

@@ -40,6 +40,7 @@ public class houseadnew : MonoBehaviour
 	void OnClick()
 	{
 		print("click");
+		if(!loadedinfo) return;
 		StartCoroutine (makeclick() );
 	}
 	
@@ -54,6 +55,8 @@ public class houseadnew : MonoBehaviour
 		string[] arr;
 		
 		arr = www.text.Split(new string[] {"-vg-"}, System.StringSplitOptions.None);
+		
+		if(arr.Length < 3) yield break;
 		
 		bannerurl = arr[1].ToString();
 		

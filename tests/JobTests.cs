@@ -27,6 +27,8 @@ public class JobTests : GameTest
 		Assert.Equal(-18, Find("Pages").transform.position.x, 3);
 		Assert.Equal(33, Get<tk2dSprite>("Dot1").spriteId);
 		Assert.Equal(32, Get<tk2dSprite>("Dot2").spriteId);
+		Do("drag 400 300 300 300", "frames 40");
+		Assert.Equal(-36, Find("Pages").transform.position.x, 3);
 		Do("click MoreGames");
 		Assert.Contains("MoreGame", Lines);
 		Do("key escape", "frames 4");
