@@ -54,7 +54,7 @@ public class ChooseLevelControl : MonoBehaviour {
 		Camera.main.audio.Play();
 	}
 	
-	private float deltaTime = 0.05f;
+	private float pressTime = 0.05f;
 
 	void Update()
 	{
@@ -66,7 +66,7 @@ public class ChooseLevelControl : MonoBehaviour {
 
 		if(Input.GetMouseButtonDown(0))
         {
-          	// The press point and the pages' position are stored, and deltaTime is restarted to
+          	// The press point and the pages' position are stored, and pressTime is restarted to
           	// time the press.
           	begin = UICamera.ScreenToWorldPoint(Input.mousePosition);
 			pressPoint = begin;
@@ -74,7 +74,7 @@ public class ChooseLevelControl : MonoBehaviour {
 			tempPosition = begin;
 			tempPos = pagesParent.transform.position;
 			isTouch = true;
-			deltaTime = 0f;
+			pressTime = 0f;
 		}
 		interval = pagesParent.transform.position.x;
 		if(isTouch)
@@ -91,7 +91,7 @@ public class ChooseLevelControl : MonoBehaviour {
 			//show image
 			pagesParent.transform.position = tempPos;
 			currentPage = GetCurrentPage();
-			deltaTime+=Time.deltaTime;
+			pressTime+=Time.deltaTime;
 		}
 		
 		
@@ -100,7 +100,7 @@ public class ChooseLevelControl : MonoBehaviour {
 			isTouch = false;
 			// A release within 0.3 s counts as a flick. More than 0.5 units turns the page;
 			// otherwise the pages snap back.
-			if(deltaTime <= 0.3f){
+			if(pressTime <= 0.3f){
 		       	float dis =  UICamera.ScreenToWorldPoint(Input.mousePosition).x-pressPoint.x;
 				currentPage = pressPage;
 				if( dis > 0.5f)

@@ -6,7 +6,7 @@ public class DisplayWidgetsControl : MonoBehaviour {
 	public GameObject[] widgets;
 	public tk2dUIItem[] buttons;
 	
-	private int currnetWord;
+	private int currentWidget;
 	
 	private float time = 0.5f;
 	/// <summary>
@@ -39,15 +39,15 @@ public class DisplayWidgetsControl : MonoBehaviour {
 	void OnDestroyDisplay()
 	{
 		// A click on the last widget destroys the whole display.
-		if(currnetWord ==  widgets.Length - 1)
+		if(currentWidget ==  widgets.Length - 1)
 		{
-			widgets[currnetWord].transform.localScale = Vector3.one;
+			widgets[currentWidget].transform.localScale = Vector3.one;
 			Destroy(gameObject);
 		}
 		else{
-			widgets[currnetWord].transform.localScale = Vector3.zero;
-			currnetWord ++;
-			widgets[currnetWord].transform.localScale = Vector3.one;
+			widgets[currentWidget].transform.localScale = Vector3.zero;
+			currentWidget ++;
+			widgets[currentWidget].transform.localScale = Vector3.one;
 		}
 	}
 }

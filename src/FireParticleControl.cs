@@ -23,7 +23,7 @@ public class FireParticleControl : MonoBehaviour {
 	float maxDistance;
 	float minDistance;
 
-	Transform carPositon = null;
+	Transform carTransform = null;
 	public float distance = 0;
 	
 	// Use this for initialization
@@ -61,7 +61,7 @@ public class FireParticleControl : MonoBehaviour {
 			particleCount+=fireParticle[i].particleCount;
 		}
 		
-		carPositon = Car.GetInstance().transform;
+		carTransform = Car.GetInstance().transform;
 		maxDistance = 50;
 		minDistance = 20;
 	}
@@ -99,7 +99,7 @@ public class FireParticleControl : MonoBehaviour {
 			particleCount+=fireParticle[i].particleCount;
 		}
 		{
-			distance = Vector3.Distance(transform.position,carPositon.position);
+			distance = Vector3.Distance(transform.position,carTransform.position);
 			if(distance> minDistance){
 			
 				if(distance > maxDistance)

@@ -158,7 +158,7 @@ public class GameMain : MonoBehaviour {
 		}
 	}
 
-	void OnGasDown(tk2dButton soure) {
+	void OnGasDown(tk2dButton source) {
 		gasButton.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 1f);
 		int directionFlag = 1;
 		// With the direction toggle off, the same gas button drives the truck in reverse.
@@ -174,20 +174,20 @@ public class GameMain : MonoBehaviour {
 		}
 	}
 	
-	void OnGasUp(tk2dButton soure) {
+	void OnGasUp(tk2dButton source) {
 		gasButton.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 0.6f);
 		carTarget.wfr.motorTorque = 0;
 		carTarget.wfl.motorTorque = 0;
 	}
 	
-	void OnBreakDown(tk2dButton soure) {
+	void OnBreakDown(tk2dButton source) {
 		// Update lights the brake lamps only when this is exactly 100, so the two values must stay
 		// equal.
 		carTarget.nowCarBreakToque = 100f;
 		breakeButton.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 1f);
 	}
 	
-	void OnBreakUp(tk2dButton soure) {
+	void OnBreakUp(tk2dButton source) {
 		carTarget.nowCarBreakToque = carTarget.carBreakToque;
 		breakeButton.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 0.6f);
 	}
@@ -313,9 +313,9 @@ public class GameMain : MonoBehaviour {
 		}
 		GameData.isStop = true;
 		GameData.isWin = true;
-		GameObject tgo = GameObject.Find("tk2dUIManager");
+		GameObject uiManagerObject = GameObject.Find("tk2dUIManager");
 		GameObject winMenu = (GameObject)Instantiate(Resources.Load("Prefab/WinMenu"));
-		winMenu.transform.parent = tgo.transform;
+		winMenu.transform.parent = uiManagerObject.transform;
 	}
 	
 	public void ShowTip(string notice) {
