@@ -183,7 +183,6 @@ public class ChooseLevelControl : MonoBehaviour {
 
 	public void  SetLayout()
 	{
-		var tempVector = Vector3.zero;
 
 	}
 	

@@ -23,7 +23,7 @@ public class changeScene : MonoBehaviour
     void Update()
     {
             // Progress is read every frame, before the coroutine has started on the first frame.
-            text.text = string.Empty+ async.progress;
+            text.text = async.progress.ToString();
             text.Commit();
             
     }

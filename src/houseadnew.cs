@@ -32,7 +32,7 @@ public class houseadnew : MonoBehaviour
 	
 	void Start () 
 	{
-		gameObject.transform.parent.transform.parent.transform.parent.transform.parent.name = "housead";
+		transform.parent.parent.parent.parent.name = "housead";
 
 		StartCoroutine (loadbanner() );
 
@@ -52,15 +52,13 @@ public class houseadnew : MonoBehaviour
 		
 		yield return www;
 		
-		string[] arr;
-		
-		arr = www.text.Split(new string[] {"-vg-"}, System.StringSplitOptions.None);
+		string[] arr = www.text.Split(new string[] {"-vg-"}, System.StringSplitOptions.None);
 		
 		if(arr.Length < 3) yield break;
 		
-		bannerurl = arr[1].ToString();
+		bannerurl = arr[1];
 		
-		www =  new WWW(arr[2].ToString());
+		www =  new WWW(arr[2]);
 		
 		bannerimg = new Texture2D(300,250,TextureFormat.RGB24, false);
 		
@@ -70,19 +68,15 @@ public class houseadnew : MonoBehaviour
 		
 		print("start "+Screen.width);
 		
-		float ratioscale = 1f;
-		
 		newObjectWidth = bwidth;
 		newObjectHeight = bheight;
-		
-		Vector3 scale = new Vector3( (Screen.width/800), (Screen.height/600), 1);
 		
 		loadedinfo = true;
 		
 		print("loadbanner" );
 		this.gameObject.AddComponent(typeof(UITexture));
 		
-		tempmat.mainTexture = (Texture)bannerimg;
+		tempmat.mainTexture = bannerimg;
 		
 		this.gameObject.GetComponent<UITexture>().material = tempmat;
 		this.gameObject.GetComponent<UITexture>().shader = null;

@@ -16,8 +16,7 @@ public class wheelbang : MonoBehaviour
         RaycastHit hit;
         // Ray length covers full suspension travel plus the radius, the farthest the wheel can sit
         // below its center.
-        var raycast = Physics.Raycast(center, -colliderTransform.up, out hit, CorrespondingCollider.suspensionDistance + CorrespondingCollider.radius);
-        if (raycast)
+        if (Physics.Raycast(center, -colliderTransform.up, out hit, CorrespondingCollider.suspensionDistance + CorrespondingCollider.radius))
         {
             transform.position = hit.point + colliderTransform.up * CorrespondingCollider.radius;
         }
